@@ -12,10 +12,12 @@ public class ArrowManager : MonoBehaviour {
 	void OnEnable(){
 		gametime=0;
 		GameEventCtrl.GameStart+=GameStart;
+		GameEventCtrl.GameOver+=GameOver;
 	}
 	
 	void OnDisable(){
 		GameEventCtrl.GameStart-=GameStart;
+		GameEventCtrl.GameOver-=GameOver;
 	}
 	void Awake(){ 	
 	}
