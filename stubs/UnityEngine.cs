@@ -126,17 +126,14 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		//Unity's messages are found by name, private methods too
-		internal void Send(string message, params object[] args) {
+		internal object Send(string message, params object[] args) {
 			MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (method != null) {
-				method.Invoke(this, args);
-			}
+			return method == null ? null : method.Invoke(this, args);
 		}
 
 		public void StartCoroutine(string methodName) {
 			if (gameObject.activeInHierarchy) {
-				IEnumerator routine = (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null);
-				Engine.Resume(new Coroutine { owner = this, name = methodName, routine = routine });
+				Engine.Resume(new Coroutine { owner = this, name = methodName, routine = (IEnumerator)Send(methodName) });
 			}
 		}
 
