@@ -19,6 +19,7 @@ public class ArrowCtrl : MonoBehaviour {
 		int temp =Random.Range (30,50);
 		gameObject.transform.rotation=Quaternion.Euler (0, 0, transform.rotation.z - temp);
 		maodian = GameObject.Find ("UpperRight").transform.position;
+		ArrowMoveAnimation ();
 	}
 	
 	private void OnDisable(){
@@ -26,7 +27,6 @@ public class ArrowCtrl : MonoBehaviour {
 	}
 
 	void Start () {
-		ArrowMoveAnimation ();
 	}
 
 	void Update () {
