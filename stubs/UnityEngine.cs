@@ -73,6 +73,7 @@ namespace UnityEngine
 			active = value;
 			for (int i = 0; i < tree.Length; i++) {
 				if (tree[i].activeInHierarchy != before[i]) {
+					Engine.touching.RemoveWhere(pair => pair.Item1.gameObject == tree[i] || pair.Item2.gameObject == tree[i]);
 					foreach (MonoBehaviour behaviour in tree[i].components.OfType<MonoBehaviour>().ToArray()) {
 						if (before[i]) {
 							Engine.Disable(behaviour);
@@ -160,7 +161,7 @@ namespace UnityEngine
 	public static class Engine {
 		public static List<GameObject> objects = new List<GameObject>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
-		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+		internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
 		//one frame: Update on every active behaviour, then coroutines, then trigger contacts
 		public static void Frame(float step) {

@@ -1,6 +1,6 @@
 // Stand-in for iTween, which can't be had here: MoveBy and RotateAdd as linear tweens. Each tween
 // is a component on its object, so it runs on scaled frame time and waits while the object is
-// inactive.
+// inactive; a new tween of the same kind takes over from the one before it.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -42,6 +42,7 @@ public class iTween : MonoBehaviour
 
 	static void Launch(GameObject target, Vector3 amount, bool rotate, float time, float delay)
 	{
+		target.components.RemoveAll(c => c is iTween && ((iTween)c).rotate == rotate);
 		iTween tween = target.AddComponent<iTween>();
 		tween.amount = amount;
 		tween.rotate = rotate;

@@ -52,6 +52,14 @@ public class GameTests
 		return Run("wait 0.02");
 	}
 
+	//至多十秒
+	static void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 100 && !done(); i++) {
+			Run("wait 0.1");
+		}
+	}
+
 	static void Untouchable()
 	{
 		Program.Man.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -89,15 +97,18 @@ public class GameTests
 		Assert.InRange(moved.magnitude, 190f, 210f);
 		Assert.True(GameObject.Find("BG0").transform.position.x < 0);
 		Assert.NotEqual("0", Program.Man.DistanceTextmesh.text);
-		GameObject prop = null;
-		for (int i = 0; i < 100 && prop == null; i++) {
-			Run("wait 0.1");
-			prop = GameObject.FindGameObjectWithTag("Prop");
-		}
-		Assert.NotNull(prop);
-		Run("wait 5");
-		Assert.False(prop.activeInHierarchy);
+		Until(() => !arrow.activeInHierarchy);
 		Assert.False(arrow.activeInHierarchy);
+		//出去的箭回到池里, 再出场时照样飞
+		Until(() => arrow.activeInHierarchy);
+		from = arrow.transform.position;
+		Run("wait 0.1");
+		Assert.InRange((arrow.transform.position - from).magnitude, 38f, 42f);
+		GameObject prop = null;
+		Until(() => (prop = GameObject.FindGameObjectWithTag("Prop")) != null);
+		Assert.NotNull(prop);
+		Until(() => !prop.activeInHierarchy);
+		Assert.False(prop.activeInHierarchy);
 	}
 
 	[Fact]
