@@ -99,16 +99,30 @@ public class GameTests
 		Assert.NotEqual("0", Program.Man.DistanceTextmesh.text);
 		Until(() => !arrow.activeInHierarchy);
 		Assert.False(arrow.activeInHierarchy);
-		//出去的箭回到池里, 再出场时照样飞
-		Until(() => arrow.activeInHierarchy);
-		from = arrow.transform.position;
-		Run("wait 0.1");
-		Assert.InRange((arrow.transform.position - from).magnitude, 38f, 42f);
 		GameObject prop = null;
 		Until(() => (prop = GameObject.FindGameObjectWithTag("Prop")) != null);
 		Assert.NotNull(prop);
 		Until(() => !prop.activeInHierarchy);
 		Assert.False(prop.activeInHierarchy);
+	}
+
+	//飞完的箭回到池里, 再出场时照样飞
+	[Fact]
+	public void PooledArrow_FliesAgainWhenSpawnedOnceMore()
+	{
+		Program.Build();
+		Run("click TitleToStart", "wait 1.2");
+		Untouchable();
+		tk2dSprite arrow = Arrows.arrow.Spawn();
+		arrow.transform.position = new Vector3(-700, 0, 0);
+		arrow.transform.rotation = Quaternion.Euler(0, 0, 0);
+		Run("wait 3.5");
+		Assert.True(arrow.gameObject.activeSelf);
+		arrow.Recycle();
+		Assert.Same(arrow, Arrows.arrow.Spawn());
+		Vector3 from = arrow.transform.position;
+		Run("wait 0.1");
+		Assert.InRange((arrow.transform.position - from).magnitude, 38f, 42f);
 	}
 
 	[Fact]
