@@ -13,7 +13,7 @@ public static class ObjectPool
 	//and Start before its first Update
 	public static T Spawn<T>(this T prefab) where T : Component
 	{
-		GameObject copy = prefabOf.Keys.FirstOrDefault(c => prefabOf[c] == prefab.gameObject && !c.activeSelf);
+		GameObject copy = prefabOf.FirstOrDefault(p => p.Value == prefab.gameObject && !p.Key.activeSelf).Key;
 		if (copy == null) {
 			copy = Object.Instantiate(prefab.gameObject);
 			prefabOf[copy] = prefab.gameObject;

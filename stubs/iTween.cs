@@ -42,7 +42,7 @@ public class iTween : MonoBehaviour
 
 	static void Launch(GameObject target, Vector3 amount, bool rotate, float time, float delay)
 	{
-		target.components.RemoveAll(c => c is iTween && ((iTween)c).rotate == rotate);
+		target.components.RemoveAll(c => c is iTween earlier && earlier.rotate == rotate);
 		iTween tween = target.AddComponent<iTween>();
 		tween.amount = amount;
 		tween.rotate = rotate;
